@@ -191,6 +191,7 @@ public class FullScreenAdController : MonoBehaviour
 				{
 					
 					bReadyToShow = true;
+					gameObject.transform.position = new Vector3(Camera.main.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z);
 					
 					// m_bAdsDisplayed stays true after the ad is closed, so it records that an ad
 					// has been shown at least once.

@@ -218,6 +218,11 @@ public class GameController : MonoBehaviour, LevelInfo
 						m_bPause = true;
 						Instantiate(m_pauseScreenPrefab, m_pauseScreenPrefab.transform.position, m_pauseScreenPrefab.transform.rotation);
 					}
+					else if(hit.transform.name == "SoundButton")
+					{
+						SoundManager.SetSoundEnabled(!SoundManager.IsSoundEnabled());
+						WorkOnBackgroundSounds();
+					}
 				}
 			}
 		}
@@ -307,7 +312,7 @@ public class GameController : MonoBehaviour, LevelInfo
         // This runs every frame while the score stays at a multiple of 5, so the increase depends
         // on frame count. Example: at 60 fps, one second at score 10 adds 60 × 0.02 = 1.2.
         if (currentscore != 0 && currentscore % 5 == 0 && currentscore <= 100) {
-            m_startSpeed += 0.02f;
+            m_currentSpeed += 0.02f;
         }
     }
 
