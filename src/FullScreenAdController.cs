@@ -47,7 +47,7 @@ public class FullScreenAdController : MonoBehaviour
 	
 	void HandleTouchActions()
 	{
-		if ( Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsPhone8)
+		if ( Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WP8Player)
 		{
 			// Only the first touch is read. Its began, ended and canceled phases map to down, up
 			// and cancel.

@@ -214,7 +214,7 @@ public class RatingScreenController : MonoBehaviour
 	
 	void HandleTouchActions()
 	{
-		if ( Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsPhone8)
+		if ( Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WP8Player)
 		{
 			if (Input.touchCount > 0 )
 			{

@@ -138,9 +138,8 @@ public class SpriteSheetAnimation : MonoBehaviour
         }
         lastFrameIndex = imageIndex;
 
-        // A pass is counted only when the global frame 0 shows, so the count never rises for
-        // ranges that do not start at 0.
-        if (imageIndex == 0)
+        // A pass is counted when the range's last frame shows.
+        if (imageIndex == (int)m_animationIndexRanges[m_currentAnimationIndex].y)
         { 
             m_nTimes++;
         }

@@ -154,11 +154,18 @@ public class MenuTests : GameTest
 		Host.Wait(0.5f);
 		Assert.Equal(new Vector2(0.5f, 0), logo.GetTextureOffset("_MainTex"));
 
-		// A one-shot range stops and holds its last frame.
+		// A one-shot range plays once through, then stops and holds its last frame, wherever it starts.
 		animation.m_bAnimateOnce = true;
 		animation.SetAnimationIndex(0);
 		Host.Wait(0.5f);
+		Assert.True(animation.enableAnimation);
+		Host.Wait(0.5f);
 		Assert.False(animation.enableAnimation);
 		Assert.Equal(new Vector2(0.5f, 0), logo.GetTextureOffset("_MainTex"));
+		animation.m_animationIndexRanges[0].x = 2;
+		animation.enableAnimation = true;
+		animation.SetAnimationIndex(0);
+		Host.Wait(1);
+		Assert.False(animation.enableAnimation);
 	}
 }

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, WP8Player, WindowsPhone8 = WP8Player }
+	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, WP8Player }
 
 	public enum KeyCode { None, Escape, Menu }
 
