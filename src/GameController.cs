@@ -31,13 +31,12 @@ public class GameController : MonoBehaviour, LevelInfo
 	// Use this for initialization
 	void Start ()
 	{
-		// The names say bottom, but y is pixelHeight, so these are the top corners in screen
-		// space; only their x values are used below.
-		Vector3 rightBottomScreenPos = Camera.main.ScreenToWorldPoint( new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, 0));
-		Vector3 leftBottomScreenPos = Camera.main.ScreenToWorldPoint( new Vector3(0, Camera.main.pixelHeight, 0));
+		// Only the x values of the top corners are used below.
+		Vector3 rightTopScreenPos = Camera.main.ScreenToWorldPoint( new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, 0));
+		Vector3 leftTopScreenPos = Camera.main.ScreenToWorldPoint( new Vector3(0, Camera.main.pixelHeight, 0));
 		
-		m_pauseButton.transform.position = new Vector3(rightBottomScreenPos.x - 1.63f, m_pauseButton.transform.position.y, m_pauseButton.transform.position.z);
-		m_bestScoreTM.transform.position = new Vector3(leftBottomScreenPos.x + 0.63f, m_bestScoreTM.transform.position.y, m_bestScoreTM.transform.position.z);
+		m_pauseButton.transform.position = new Vector3(rightTopScreenPos.x - 1.63f, m_pauseButton.transform.position.y, m_pauseButton.transform.position.z);
+		m_bestScoreTM.transform.position = new Vector3(leftTopScreenPos.x + 0.63f, m_bestScoreTM.transform.position.y, m_bestScoreTM.transform.position.z);
 		// Slot 0 of the leaderboard is the highest score, so it is read as the best score with 0
 		// when nothing is saved yet.
 		m_bestScoreTM.text = "Best Score : " + PreviewLabs.PlayerPrefs.GetInt("TGHighScore"+0+"Score",0);
@@ -98,7 +97,7 @@ public class GameController : MonoBehaviour, LevelInfo
 			// screen is expected to call ContinueFromPausedState to resume.
 			StopAllActions();
 			m_bPause = true;
-			Instantiate(m_ratingScreenPrefab, new Vector3(m_ratingScreenPrefab.transform.position.x, m_ratingScreenPrefab.transform.position.y, m_ratingScreenPrefab.transform.position.z), m_ratingScreenPrefab.transform.rotation);
+			Instantiate(m_ratingScreenPrefab, m_ratingScreenPrefab.transform.position, m_ratingScreenPrefab.transform.rotation);
 			return;
 		}
 		
@@ -112,8 +111,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		GameObject[] objs = GameObject.FindGameObjectsWithTag("Obstacle");
 		for (int i = 0; i < objs.Length; ++i)
 		{
-			GameObject obj = null;
-			obj = objs[i];
+			GameObject obj = objs[i];
 			if (obj)
 			{
 				obj.GetComponent<obstaclesScript>().m_stopMovement = true;

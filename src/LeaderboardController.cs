@@ -152,7 +152,7 @@ public class LeaderboardController : MonoBehaviour {
 			m_bPause = true;
 			m_nextscreen = 2;
 			EnableScoreLines(false);
-			Instantiate(m_ratingScreenPrefab,new Vector3(m_ratingScreenPrefab.transform.position.x, m_ratingScreenPrefab.transform.position.y, m_ratingScreenPrefab.transform.position.z),m_ratingScreenPrefab.transform.rotation);
+			Instantiate(m_ratingScreenPrefab, m_ratingScreenPrefab.transform.position, m_ratingScreenPrefab.transform.rotation);
 			return;
 		}
 		
