@@ -23,7 +23,7 @@ public class RatingScreenController : MonoBehaviour
 	private ArrayList m_allButtonImages = new ArrayList();
 	private ArrayList m_appInfos = new ArrayList();
 	
-	private bool m_bDestoyed = false;
+	private bool m_bDestroyed = false;
 	
 	// Use this for initialization
 	void Start () 
@@ -43,8 +43,7 @@ public class RatingScreenController : MonoBehaviour
 		
 		for (int i = 0 ; i < m_AppGOs.Length ; i++)
 		{
-			RatingScreenFeaturedApp appGO = m_AppGOs[i] ;
-			m_AppGOsRandom.Add(appGO);
+			m_AppGOsRandom.Add(m_AppGOs[i]);
 		}
 		
 		for (int i = 0 ; i < m_AppGOsRandom.Count ; i++)
@@ -58,8 +57,7 @@ public class RatingScreenController : MonoBehaviour
 			// lines up with m_AppGOs for the lookup on tap.
 			m_allButtonImages.Add(0);
 			
-			TGApp appObj = new TGApp();
-			m_appInfos.Add(appObj);
+			m_appInfos.Add(new TGApp());
 		}
 		
 		CheckAndUpdateApps();
@@ -80,24 +78,24 @@ public class RatingScreenController : MonoBehaviour
 		//-----------------------
 		// random sort m_appsWithIcon - START
 		//-----------------------
-		ArrayList arr1 = new ArrayList();
+		ArrayList remainingApps = new ArrayList();
 		
 		for (int i = 0 ; i < m_customAds.m_appsWithIcon.Count ; i++)
 		{
-			arr1.Add(m_customAds.m_appsWithIcon[i]);
+			remainingApps.Add(m_customAds.m_appsWithIcon[i]);
 		}
 		
-		ArrayList arr2 = new ArrayList();
+		ArrayList shuffledApps = new ArrayList();
 		
 		
 		// Shuffles by drawing a random remaining app each round, which gives every order the same
 		// chance and leaves m_appsWithIcon unchanged.
-		while (arr1.Count > 0)
+		while (remainingApps.Count > 0)
 		{		
-			int randomIndex = TGUnityUtilities.RandomNumber(0, arr1.Count - 1);
+			int randomIndex = TGUnityUtilities.RandomNumber(0, remainingApps.Count - 1);
 			
-			arr2.Add(arr1[randomIndex]);
-			arr1.RemoveAt(randomIndex);
+			shuffledApps.Add(remainingApps[randomIndex]);
+			remainingApps.RemoveAt(randomIndex);
 		}
 		//-----------------------
 		// random sort m_appsWithIcon - END
@@ -107,9 +105,9 @@ public class RatingScreenController : MonoBehaviour
 		
 		int currentShownAppIndex = -1;
 			
-		for (int i = 0 ; i < arr2.Count ; i++)
+		for (int i = 0 ; i < shuffledApps.Count ; i++)
 		{
-			TGApp appObject = (TGApp)arr2[i];
+			TGApp appObject = (TGApp)shuffledApps[i];
 			
 			currentShownAppIndex++;
 			
@@ -124,8 +122,7 @@ public class RatingScreenController : MonoBehaviour
 			{
 				// The material is copied before the texture is set, so other objects sharing it
 				// keep their image.
-				Material tempMaterial = new Material(appGO.m_image.renderer.material);
-				appGO.m_image.renderer.material = tempMaterial;
+				appGO.m_image.renderer.material = new Material(appGO.m_image.renderer.material);
 				
 				appGO.m_image.renderer.material.mainTexture = appObject.m_imageTexture2D;	
 				
@@ -190,7 +187,7 @@ public class RatingScreenController : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		if (m_bDestoyed == true)
+		if (m_bDestroyed == true)
 		{
 			return;
 		}
@@ -199,7 +196,7 @@ public class RatingScreenController : MonoBehaviour
 		{
 			// Set before the delayed destroy, so that later frames neither repeat the back action
 			// nor take touches.
-			m_bDestoyed = true;
+			m_bDestroyed = true;
 			
 			Invoke("DestroyScreen", 0.1f);
 			
@@ -296,8 +293,7 @@ public class RatingScreenController : MonoBehaviour
 							TGApp appObject = (TGApp)m_appInfos[i];
 							if (appObject.m_applink != null)
 							{
-								string appURL = appObject.m_applink;
-								Utilities.OpenURL(appURL);
+								Utilities.OpenURL(appObject.m_applink);
 							}
 							
 							break;
