@@ -44,8 +44,7 @@ public class SpriteSheetAnimation : MonoBehaviour
             // Each instance gets its own copy of the material, because the frame offset and scale
             // below are written to sharedMaterial and would otherwise move every sprite that
             // shares the asset.
-            Material tempMaterial = new Material(material);
-            gameObject.renderer.material = tempMaterial;
+            gameObject.renderer.material = new Material(material);
 
             doWork();
         }
@@ -94,12 +93,12 @@ public class SpriteSheetAnimation : MonoBehaviour
             // that stays. With a 200x100 px rect and scaleDownFactor 1 the scale is 2 x 1.
             transform.localScale = new Vector3((size.x) / (scaleDownFactor * 100f), (size.y) / (scaleDownFactor * 100f), transform.localScale.z);            
 
-            Vector2 sizeOfRect = new Vector2((float)(size.x) / textureAtlasSize.x,(float)(size.y) / textureAtlasSize.y);
+            Vector2 sizeOfRect = new Vector2(size.x / textureAtlasSize.x, size.y / textureAtlasSize.y);
             // The atlas rect y counts down from the top while UV v counts up from the bottom, so
             // it is flipped. With a 1024 px atlas, y=0 and height 256 give v = 1 - 0 - 0.25 =
             // 0.75.
-            Vector2 offsetOfRect = new Vector2((float)(offset.x) / textureAtlasSize.x,
-                                    1.0f - (float)(offset.y) / textureAtlasSize.y - sizeOfRect.y);
+            Vector2 offsetOfRect = new Vector2(offset.x / textureAtlasSize.x,
+                                    1.0f - offset.y / textureAtlasSize.y - sizeOfRect.y);
 
             // Make SizeRect and store it in an array
             convertedSizes.Add(sizeOfRect);

@@ -75,8 +75,7 @@ public class TGAdTicker : MonoBehaviour
 				
 					if (m_currentApp != null && m_currentApp.m_applink != null)
 					{
-						string appURL = m_currentApp.m_applink;
-						Utilities.OpenURL(appURL);
+						Utilities.OpenURL(m_currentApp.m_applink);
 					}	
 				}
 			}

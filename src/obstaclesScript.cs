@@ -19,7 +19,7 @@ public class obstaclesScript : MonoBehaviour
 
 	void Start () 
 	{
-		m_sun = GameObject.FindGameObjectWithTag("PlanetSun") as GameObject;
+		m_sun = GameObject.FindGameObjectWithTag("PlanetSun");
 	}
 
 	/// <summary>
